@@ -73,7 +73,12 @@ namespace UnityEngine
                 pendingScene = null;
                 scenes[scene]();
             }
-            destroys.RemoveAll(d => Due(d.time) && Kill(d.target));
+            foreach (var d in destroys.Where(d => Due(d.time)).ToList())
+            {
+                d.target.destroyed = true;
+                objects.Remove(d.target as GameObject);
+                destroys.Remove(d);
+            }
             foreach (var b in Behaviours())
                 if (b.gameObject.activeInHierarchy && !b.started)
                 {
@@ -118,13 +123,6 @@ namespace UnityEngine
         }
 
         static bool Due(float time) => Time.time >= time - 1e-4f;
-
-        static bool Kill(Object target)
-        {
-            target.destroyed = true;
-            objects.Remove(target as GameObject);
-            return true;
-        }
 
         static List<MonoBehaviour> Behaviours() =>
             objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList();
