@@ -57,8 +57,10 @@ public class FadeScreen : MonoBehaviour
         if (startFade)
         {
             // Alpha starts at 1 and falls by fadespeed per second, so with fadespeed 0.5 the
-            // overlay is clear after 2 seconds; the clamp holds it in 0..1.
-            alpha += fadeDir * fadespeed * Time.deltaTime;
+            // overlay is clear after 2 seconds; the clamp holds it in 0..1. OnGUI runs more than
+            // once a frame, so only the repaint event steps the fade.
+            if (Event.current.type == EventType.Repaint)
+                alpha += fadeDir * fadespeed * Time.deltaTime;
             alpha = Mathf.Clamp01(alpha);
             Color newColor = GUI.color;
             newColor.a = alpha;

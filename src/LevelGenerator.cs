@@ -32,11 +32,11 @@ public class LevelGenerator : MonoBehaviour
         // -80..0 so obstacles follow a wandering path instead of jumping.
         if (randomspawn + lastSpawn < -80f)
         {
-            lastSpawn = -80f;
+            lastSpawn = -80f - randomspawn;
         }
         if (randomspawn + lastSpawn > 0f)
         {
-            lastSpawn = 0f;
+            lastSpawn = 0f - randomspawn;
         }
         // Spawned far ahead at x 200; each object is destroyed 15 seconds later to keep the scene
         // from filling up.

@@ -303,7 +303,7 @@ public class GameTests
             foreach (var rock in Engine.objects.Where(o => o.name == "Rock(Clone)").Except(seen.Select(s => s.rock)).ToList())
             {
                 Assert.Equal(200f, rock.transform.position.x);
-                Assert.InRange(rock.transform.position.y, -90f, 10f);
+                Assert.InRange(rock.transform.position.y, -80f, 0f);
                 seen.Add((rock, Time.time));
             }
         }

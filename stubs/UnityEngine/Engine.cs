@@ -61,7 +61,7 @@ namespace UnityEngine
                 Frame();
         }
 
-        /// <summary>One frame: scene load, due destroys, Start, FixedUpdate, physics, Update, coroutines, OnGUI.</summary>
+        /// <summary>One frame: scene load, due destroys, Start, FixedUpdate, physics, Update, coroutines, OnGUI for layout and repaint.</summary>
         public static void Frame()
         {
             if (pendingScene != null)
@@ -96,9 +96,14 @@ namespace UnityEngine
                     Step(r);
             }
             routines.RemoveAll(r => r.done || !r.owner);
-            GUI.color = Color.white;
             GUI.drawn = null;
-            Send("OnGUI");
+            // As in the engine, OnGUI runs more than once a frame: a layout event, then a repaint.
+            foreach (var type in new[] { EventType.Layout, EventType.Repaint })
+            {
+                Event.current.type = type;
+                GUI.color = Color.white;
+                Send("OnGUI");
+            }
             Time.frameCount++;
         }
 

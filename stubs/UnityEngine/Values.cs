@@ -139,6 +139,15 @@ namespace UnityEngine
         }
     }
 
+    public enum EventType { Layout, Repaint }
+
+    /// <summary>The GUI event that the current OnGUI call handles.</summary>
+    public class Event
+    {
+        public static readonly Event current = new Event();
+        public EventType type;
+    }
+
     public class Texture2D : Object { }
     public class Sprite : Object { }
     public class AudioClip : Object
