@@ -40,7 +40,7 @@ public class LevelGenerator : MonoBehaviour
         }
         // Spawned far ahead at x 200; each object is destroyed 15 seconds later to keep the scene
         // from filling up.
-        GameObject go = (GameObject)Instantiate(toSpawn, new Vector3(200, randomspawn + lastSpawn, 0), Quaternion.identity);
+        GameObject go = Instantiate(toSpawn, new Vector3(200, randomspawn + lastSpawn, 0), Quaternion.identity);
         lastSpawn = randomspawn + lastSpawn;
         Destroy(go, 15f);
         // Starts a new coroutine after each spawn, giving one spawn per second for as long as this

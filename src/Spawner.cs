@@ -88,7 +88,7 @@ public class Spawner : MonoBehaviour {
             print("hardmode is " + hardMode);
         }
         //Spawn the game object with pre-determined randomization.
-        GameObject currentObject = (GameObject)Instantiate(itemsToSpawn[i], new Vector3(150*hardMode, yRange, 0), Quaternion.identity);
+        GameObject currentObject = Instantiate(itemsToSpawn[i], new Vector3(150*hardMode, yRange, 0), Quaternion.identity);
         // A negative hardMode both spawns behind the player and flips the movement direction.
         moveSpeed *= hardMode;
         if (moveSpeed < 0f)
